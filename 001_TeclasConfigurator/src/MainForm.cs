@@ -103,6 +103,9 @@ public partial class MainForm : Form
         grdDevices.SelectionMode = grdCommands.SelectionMode = grdScripts.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
         colDeviceEdit.UseColumnTextForButtonValue = colDeviceUnLink.UseColumnTextForButtonValue = colReLink.UseColumnTextForButtonValue = true;
         grdDevices.CellContentClick += DevicesCellClick;
+        // Row indexes are list indexes, so a header click must not sort the rows.
+        foreach (var grid in new[] { grdDevices, grdCommands, grdScripts })
+            foreach (DataGridViewColumn column in grid.Columns) column.SortMode = DataGridViewColumnSortMode.NotSortable;
         ConfigureAuthorizationGrid(grdCommands, UpdateCommandAuthorization);
         ConfigureAuthorizationGrid(grdScripts, UpdateScriptAuthorization);
     }
@@ -119,7 +122,7 @@ public partial class MainForm : Form
         grid.CellValueChanged += (_, eventArgs) =>
         {
             // Column 0 is the checkbox column. The row index is used directly as an index into the
-            // settings list, so grid rows must stay in the same order as that list.
+            // settings list; the columns are not sortable, so rows keep that list's order.
             if (eventArgs.RowIndex >= 0 && eventArgs.ColumnIndex == 0)
                 update(eventArgs.RowIndex, grid.Rows[eventArgs.RowIndex].Cells[0].Value is true);
         };

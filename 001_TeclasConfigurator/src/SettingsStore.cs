@@ -51,12 +51,18 @@ internal sealed class SettingsStore
     }
 
     /// <summary>
-    /// One malformed line throws a JsonException here, because each line is parsed on its own with
-    /// no catch.
+    /// Each line is parsed on its own; a malformed one, such as a line cut short while AppendLog
+    /// was writing, is passed over.
     /// </summary>
     public IReadOnlyList<LogEntry> LoadRecentLogs() => !File.Exists(_logsPath)
         ? Array.Empty<LogEntry>()
-        : File.ReadLines(_logsPath).TakeLast(MaximumLogEntries).Select(line => JsonSerializer.Deserialize<LogEntry>(line)).Where(entry => entry != null).Cast<LogEntry>().ToList();
+        : File.ReadLines(_logsPath).TakeLast(MaximumLogEntries).Select(ParseLog).Where(entry => entry != null).Cast<LogEntry>().ToList();
+
+    private static LogEntry? ParseLog(string line)
+    {
+        try { return JsonSerializer.Deserialize<LogEntry>(line); }
+        catch (JsonException) { return null; }
+    }
 
     public void AppendLog(LogEntry entry)
     {
