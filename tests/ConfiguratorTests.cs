@@ -84,10 +84,29 @@ public class ConfiguratorTests
             Pump(() => status.Text.StartsWith("Detenido"));
             Assert.Equal("Teclas — detenido", tray.Text);
             Field<ComboBox>(form, "cmbLanguage").SelectedItem = "English";
+            Field<CheckBox>(form, "chkServiceStart").Checked = true;
         }
         using var restarted = new MainForm();
         Assert.Equal(port, Field<NumericUpDown>(restarted, "nudPort").Value);
-        Assert.Equal("Stopped · press Start to open the server", Field<Label>(restarted, "lblStatus").Text);
+        restarted.Show();
+        Pump(() => Field<Label>(restarted, "lblStatus").Text.StartsWith("Running · WSS "));
+        Call(restarted, "btnStartStop_Click", restarted, EventArgs.Empty);
+        Pump(() => Field<Label>(restarted, "lblStatus").Text == "Stopped · press Start to open the server");
+    }
+
+    [Fact]
+    public void AuthorizingAFolderListsItsScriptsAndRevokingEmptiesThem()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
+        File.WriteAllText(Path.Combine(folder, "backup.bat"), string.Empty);
+        File.WriteAllText(Path.Combine(folder, "notes.txt"), string.Empty);
+        using var form = new MainForm();
+        var scripts = Field<DataGridView>(form, "grdScripts");
+        Field<TextBox>(form, "txtScripts").Text = folder;
+        Call(form, "btnAllowUnallowFolder_Click", form, EventArgs.Empty);
+        Assert.Equal("backup", Assert.Single(scripts.Rows.Cast<DataGridViewRow>()).Cells[1].Value);
+        Call(form, "btnAllowUnallowFolder_Click", form, EventArgs.Empty);
+        Assert.Empty(scripts.Rows.Cast<DataGridViewRow>());
     }
 
     [Fact]
