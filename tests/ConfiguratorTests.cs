@@ -31,6 +31,15 @@ public class ConfiguratorTests
         Assert.True(condition());
     }
 
+    private static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
+
     [Fact]
     public void OpensWithTheStoredLogsPassingOverACutOffLine()
     {
@@ -67,10 +76,7 @@ public class ConfiguratorTests
     [Fact]
     public void StartStopAndTheSettingsSurviveARestart()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        var port = FreePort();
         using (var form = new MainForm())
         {
             form.Show();
@@ -92,6 +98,22 @@ public class ConfiguratorTests
         Pump(() => Field<Label>(restarted, "lblStatus").Text.StartsWith("Running · WSS "));
         Call(restarted, "btnStartStop_Click", restarted, EventArgs.Empty);
         Pump(() => Field<Label>(restarted, "lblStatus").Text == "Stopped · press Start to open the server");
+    }
+
+    [Fact]
+    public void ClosingTheWindowStopsTheAgentSavesAndEnds()
+    {
+        var form = new MainForm();
+        form.Show();
+        var server = Field<Teclas.Agent.AgentServer>(form, "_server");
+        Field<NumericUpDown>(form, "nudPort").Value = FreePort();
+        Call(form, "btnStartStop_Click", form, EventArgs.Empty);
+        Pump(() => server.IsRunning);
+        form.Close();
+        Pump(() => form.IsDisposed);
+        Assert.False(server.IsRunning);
+        Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "settings.v1.json")));
+        Assert.EndsWith("\"Agente detenido.\"}", File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "logs.v1.jsonl")).Last());
     }
 
     [Fact]

@@ -405,7 +405,8 @@ public partial class MainForm : Form
     /// <summary>
     /// The first close is cancelled so the server can stop asynchronously, then Close() runs again.
     /// On that second pass _allowClose lets it through, which prevents an endless close loop.
-    /// Enabled = false blocks input while the stop is awaited.
+    /// Enabled = false blocks input while the stop is awaited; the window is enabled again before
+    /// the second Close(), which a disabled window may ignore.
     /// </summary>
     private async void OnFormClosing(object? sender, FormClosingEventArgs e)
     {
@@ -417,6 +418,7 @@ public partial class MainForm : Form
         Save();
         _tray.Visible = false;
         _tray.Dispose();
+        Enabled = true;
         Close();
     }
 
