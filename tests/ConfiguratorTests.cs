@@ -1,5 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.Json;
 using System.Windows.Forms;
@@ -29,15 +27,6 @@ public class ConfiguratorTests
     {
         for (var tries = 0; tries < 250 && !condition(); tries++) { Application.DoEvents(); Thread.Sleep(20); }
         Assert.True(condition());
-    }
-
-    private static int FreePort()
-    {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        return port;
     }
 
     [Fact]
@@ -76,7 +65,7 @@ public class ConfiguratorTests
     [Fact]
     public void StartStopAndTheSettingsSurviveARestart()
     {
-        var port = FreePort();
+        var port = TestAgent.FreePort();
         using (var form = new MainForm())
         {
             form.Show();
@@ -106,7 +95,7 @@ public class ConfiguratorTests
         var form = new MainForm();
         form.Show();
         var server = Field<Teclas.Agent.AgentServer>(form, "_server");
-        Field<NumericUpDown>(form, "nudPort").Value = FreePort();
+        Field<NumericUpDown>(form, "nudPort").Value = TestAgent.FreePort();
         Call(form, "btnStartStop_Click", form, EventArgs.Empty);
         Pump(() => server.IsRunning);
         form.Close();

@@ -73,10 +73,7 @@ internal sealed class TestAgent : IDisposable
 {
     public TestAgent()
     {
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        Settings.Port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
+        Settings.Port = FreePort();
         Server = new AgentServer(Settings, Logs.Add);
         Server.PairingCompleted += () => Events.Add("paired");
         Server.DeviceStateChanged += () => Events.Add("changed");
@@ -88,6 +85,15 @@ internal sealed class TestAgent : IDisposable
     public AgentServer Server { get; }
     public List<LogEntry> Logs { get; } = new();
     public List<string> Events { get; } = new();
+
+    public static int FreePort()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        return port;
+    }
 
     public async Task<(TestPhone Phone, JsonElement Reply)> PairAsync(string deviceName = "Pixel", Guid? deviceId = null)
     {
