@@ -125,13 +125,20 @@ public class ConfiguratorTests
     {
         using var form = new MainForm();
         form.Show();
-        Form? shown = null;
+        System.Drawing.Image? picture = null;
+        string[] texts = [];
         using var timer = new System.Windows.Forms.Timer { Interval = 200 };
-        timer.Tick += (_, _) => { shown = Application.OpenForms.OfType<Form>().FirstOrDefault(item => item.GetType().Name == "CALLETIX"); shown?.Close(); };
+        timer.Tick += (_, _) =>
+        {
+            var shown = Application.OpenForms.OfType<Form>().FirstOrDefault(item => item.GetType().Name == "CALLETIX");
+            if (shown == null) return;
+            picture = shown.Controls.OfType<PictureBox>().Single().Image;
+            texts = shown.Controls.OfType<Label>().Select(label => label.Text).ToArray();
+            shown.Close();
+        };
         timer.Start();
         Call(form, "imgLogo_Click", form, EventArgs.Empty);
-        Assert.NotNull(shown);
-        Assert.NotNull(shown!.Controls.OfType<PictureBox>().Single().Image);
-        Assert.Contains(shown.Controls.OfType<Label>(), label => label.Text == "Teclas v.1.0");
+        Assert.NotNull(picture);
+        Assert.Contains("Teclas v.1.0", texts);
     }
 }

@@ -424,6 +424,7 @@ public partial class MainForm : Form
 
     private void imgLogo_Click(object sender, EventArgs e)
     {
-        new CALLETIX().ShowDialog();
+        using var dialog = new CALLETIX();
+        dialog.ShowDialog();
     }
 }
