@@ -13,13 +13,13 @@ case "$1" in
   test)
     exec xvfb-run -a -s "-screen 0 1280x800x24" dotnet test Teclas.slnx ;;
   start)
-    dotnet build 001_TeclasConfigurator/Teclas.Configurator.csproj
+    dotnet build Teclas.Configurator/Teclas.Configurator.csproj
     export DISPLAY="${DISPLAY:-:99}"
     if ! xdpyinfo >/dev/null 2>&1; then
       Xvfb "$DISPLAY" -screen 0 1280x800x24 >/dev/null 2>&1 &
       sleep 1
     fi
-    exec mono 001_TeclasConfigurator/bin/Debug/net48/Teclas.Configurator.exe ;;
+    exec mono Teclas.Configurator/bin/Debug/net48/Teclas.Configurator.exe ;;
   *)
     echo "usage: $0 test|start" >&2
     exit 2 ;;
