@@ -424,7 +424,7 @@ public partial class MainForm : Form
 
     private void imgLogo_Click(object sender, EventArgs e)
     {
-        using var dialog = new CALLETIX();
+        using var dialog = new AboutForm();
         dialog.ShowDialog();
     }
 }

@@ -130,7 +130,7 @@ public class ConfiguratorTests
         using var timer = new System.Windows.Forms.Timer { Interval = 200 };
         timer.Tick += (_, _) =>
         {
-            var shown = Application.OpenForms.OfType<Form>().FirstOrDefault(item => item.GetType().Name == "CALLETIX");
+            var shown = Application.OpenForms.OfType<Form>().FirstOrDefault(item => item.GetType().Name == "AboutForm");
             if (shown == null) return;
             picture = shown.Controls.OfType<PictureBox>().Single().Image;
             texts = shown.Controls.OfType<Label>().Select(label => label.Text).ToArray();

@@ -4,9 +4,9 @@ namespace Teclas.Configurator;
 /// Modal dialog opened by the logo: the program's picture, name and version, and a button that
 /// closes it.
 /// </summary>
-internal sealed class CALLETIX : Form
+internal sealed class AboutForm : Form
 {
-    public CALLETIX()
+    public AboutForm()
     {
         Text = "Teclas";
         ClientSize = new Size(300, 250);
@@ -16,7 +16,7 @@ internal sealed class CALLETIX : Form
         var close = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(112, 210) };
         Controls.AddRange([
             new PictureBox { Image = Properties.Resources.Móvil_Pc_transparente, Location = new Point(50, 15), Size = new Size(200, 150), SizeMode = PictureBoxSizeMode.Zoom },
-            new Label { Text = $"Teclas v.{typeof(CALLETIX).Assembly.GetName().Version.ToString(2)}", Location = new Point(15, 175), Size = new Size(270, 25), TextAlign = ContentAlignment.MiddleCenter },
+            new Label { Text = $"Teclas v.{typeof(AboutForm).Assembly.GetName().Version.ToString(2)}", Location = new Point(15, 175), Size = new Size(270, 25), TextAlign = ContentAlignment.MiddleCenter },
             close]);
         AcceptButton = close;
     }
