@@ -369,7 +369,7 @@ public partial class MainForm : Form
         // The newest entry goes on top, and the list is trimmed to 250 lines by dropping the
         // oldest.
         lstLogs.Items.Insert(0, line);
-        while (lstLogs.Items.Count > 250) lstLogs.Items.RemoveAt(lstLogs.Items.Count - 1);
+        while (lstLogs.Items.Count > SettingsStore.MaximumLogEntries) lstLogs.Items.RemoveAt(lstLogs.Items.Count - 1);
     }
     private void ShowRemoteNotification(string message)
     {

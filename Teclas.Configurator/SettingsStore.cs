@@ -9,7 +9,7 @@ namespace Teclas.Configurator;
 /// </summary>
 internal sealed class SettingsStore
 {
-    private const int MaximumLogEntries = 250;
+    public const int MaximumLogEntries = 250;
     /// <summary>
     /// Past 1 MiB, the log is cut back to its last 250 lines before the next append.
     /// </summary>
@@ -56,7 +56,7 @@ internal sealed class SettingsStore
     /// </summary>
     public IReadOnlyList<LogEntry> LoadRecentLogs() => !File.Exists(_logsPath)
         ? Array.Empty<LogEntry>()
-        : File.ReadLines(_logsPath).TakeLast(MaximumLogEntries).Select(ParseLog).Where(entry => entry != null).Cast<LogEntry>().ToList();
+        : File.ReadLines(_logsPath).TakeLast(MaximumLogEntries).Select(ParseLog).OfType<LogEntry>().ToList();
 
     private static LogEntry? ParseLog(string line)
     {
