@@ -301,18 +301,17 @@ public partial class MainForm : Form
         // and settings are out of step.
         if (eventArgs.RowIndex < 0 || eventArgs.RowIndex >= _settings.Devices.Count) return;
         var device = _settings.Devices[eventArgs.RowIndex];
-        // Column indexes follow the designer order: 2 is edit, 3 is unlink, 4 is relink.
-        if (eventArgs.ColumnIndex == 2)
+        if (eventArgs.ColumnIndex == colDeviceEdit.Index)
         {
             var name = Prompt.Show(T("deviceName"), T("editDevice"), device.Name, T("save"));
             // A blank or cancelled prompt leaves the name unchanged.
             if (!string.IsNullOrWhiteSpace(name)) { device.Name = name.Trim(); Save(); PopulateGrids(); }
         }
-        else if (eventArgs.ColumnIndex == 3 && MessageBox.Show(T("unlinkQuestion").Replace("{0}", device.Name), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
+        else if (eventArgs.ColumnIndex == colDeviceUnLink.Index && MessageBox.Show(T("unlinkQuestion").Replace("{0}", device.Name), Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.Yes)
         {
             _settings.Devices.Remove(device); Save(); PopulateGrids(); Log(new(DateTimeOffset.Now, "Info", T("deviceUnlinked")));
         }
-        else if (eventArgs.ColumnIndex == 4) ShowPairing(device.Id);
+        else if (eventArgs.ColumnIndex == colReLink.Index) ShowPairing(device.Id);
     }
 
     private void PopulateGrids()

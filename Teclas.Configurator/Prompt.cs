@@ -17,11 +17,11 @@ internal static class Prompt
             MinimizeBox = false
         };
         var input = new TextBox { Text = value, Location = new Point(15, 40), Size = new Size(280, 25) };
-        var actions = new Button { Text = saveText, DialogResult = DialogResult.OK, Location = new Point(135, 78) };
-        form.Controls.AddRange([new Label { Text = text, Location = new Point(15, 15), AutoSize = true }, input, actions]);
+        var save = new Button { Text = saveText, DialogResult = DialogResult.OK, Location = new Point(135, 78) };
+        form.Controls.AddRange([new Label { Text = text, Location = new Point(15, 15), AutoSize = true }, input, save]);
         // With AcceptButton set, Enter saves. There is no cancel button, so Escape does nothing
         // and only closing the window gives null.
-        form.AcceptButton = actions;
+        form.AcceptButton = save;
         return form.ShowDialog() == DialogResult.OK ? input.Text : null;
     }
 }
